@@ -1,0 +1,90 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public class VehicleManager : MonoBehaviour
+{
+
+    public GameObject[] vehicles;
+    public GameObject[] vehicle_position;
+    public GameObject[] school_bus_position;
+
+    float acceleration_upgradeFactor = 15f;
+    float suspension_upgradeFactor = 0.05f;
+    float brake_upgradeFactor = 500;
+    float power_upgradeFactor = 5;
+    public bl_MiniMap map;
+
+
+    void Awake()
+    {
+        if (DataStorage.current_mode == 0)
+        {
+            if (DataStorage.bonus_level != -1)
+            {
+                // Bonus levels always use the vehicle at index 6, placed at the school bus start
+                // for that bonus level.
+                vehicles[6].SetActive(true);
+                vehicles[6].transform.position = school_bus_position[DataStorage.bonus_level].transform.position;
+                vehicles[6].transform.rotation = school_bus_position[DataStorage.bonus_level].transform.rotation;
+                map.SetTarget(vehicles[6]);
+
+            }
+            else
+            {
+                vehicles[DataStorage.current_vehicle].SetActive(true);
+                vehicles[DataStorage.current_vehicle].transform.position = vehicle_position[DataStorage.current_level].transform.position;
+                vehicles[DataStorage.current_vehicle].transform.rotation = vehicle_position[DataStorage.current_level].transform.rotation;
+                map.SetTarget(vehicles[DataStorage.current_vehicle]);
+                Debug.Log(DataStorage.current_level + "   Level");
+            }
+        }
+        else
+        {
+            // Non-zero modes start at one of the first ten positions, so vehicle_position needs at
+            // least ten entries.
+            int random_no = Random.Range(0, 10);
+
+            vehicles[DataStorage.current_vehicle].SetActive(true);
+            vehicles[DataStorage.current_vehicle].transform.position = vehicle_position[random_no].transform.position;
+            vehicles[DataStorage.current_vehicle].transform.rotation = vehicle_position[random_no].transform.rotation;
+            map.SetTarget(vehicles[DataStorage.current_vehicle]);
+        }
+
+        // Vehicle 0 never gets upgrades on load.
+        if (DataStorage.current_vehicle > 0)
+        {
+            SetVehicleProperties(vehicles[DataStorage.current_vehicle].GetComponent<EVP.VehicleController>());
+        }
+
+
+    }
+
+
+    void SetVehicleProperties(EVP.VehicleController m_vehicleController)
+    {
+        // Upgrades add to the current values, so each call stacks on top of earlier ones rather
+        // than setting them afresh.
+        m_vehicleController.maxSpeedForward += DataStorage.UpgradeVersion * acceleration_upgradeFactor;
+        m_vehicleController.maxSpeedReverse += DataStorage.UpgradeVersion * 0.4f;
+        m_vehicleController.maxBrakeForce += DataStorage.UpgradeVersion * brake_upgradeFactor;
+        m_vehicleController.maxDriveForce += DataStorage.UpgradeVersion * power_upgradeFactor;
+
+    }
+
+    public void Upgrade(GameObject btn)
+    {
+        if (DataStorage.ShouldUpgrade)
+        {
+            DataStorage.UpgradeVersion++;
+        }
+        // This runs even when no upgrade was granted, so the current bonus is applied once more.
+        SetVehicleProperties(vehicles[DataStorage.current_vehicle].GetComponent<EVP.VehicleController>());
+
+        btn.transform.GetChild(0).GetComponent<Text>().text = "Upgrade V" + DataStorage.UpgradeVersion;
+        btn.SetActive(DataStorage.ShouldUpgrade);
+
+    }
+
+
+}
