@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 #if UNITY_ADS
-using UnityEngine.Advertisements;
 #endif
 
 

@@ -1,0 +1,4 @@
+public static class Gameplay
+{
+    public static void Build() { }
+}
