@@ -183,7 +183,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public Vector2 mainTextureOffset;
-        public Material(string name = "Material") { this.name = name; }
         public void SetTexture(string property, Texture texture) { textures[property] = texture; }
     }
 
