@@ -87,12 +87,14 @@ public static class Host
         return "unknown command " + words[0];
     }
 
-    /// <summary>Runs the frame that carries out a touch, and the next one too when it loaded a scene.</summary>
+    /// <summary>Runs the frame that carries out a touch, and one more after each scene it loads.</summary>
     static string Settle()
     {
-        int scene = Application.loadedLevel;
-        EngineLoop.Frame();
-        if (scene != Application.loadedLevel) EngineLoop.Frame();
+        for (int scene = -1; scene != Application.loadedLevel;)
+        {
+            scene = Application.loadedLevel;
+            EngineLoop.Frame();
+        }
         return "";
     }
 

@@ -336,7 +336,7 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void Invoke() { foreach (var l in listeners.ToList()) l(); }
+        public void Invoke() { foreach (var l in listeners.ToList()) EngineLoop.Guard(() => l()); }
     }
 
     public class UnityEvent<T0>
@@ -344,7 +344,7 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void Invoke(T0 arg) { foreach (var l in listeners.ToList()) l(arg); }
+        public void Invoke(T0 arg) { foreach (var l in listeners.ToList()) EngineLoop.Guard(() => l(arg)); }
     }
 }
 
