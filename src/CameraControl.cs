@@ -128,7 +128,7 @@ public class CameraControl : MonoBehaviour
 
     public void ResetCamera()
     {
-
+        StartCoroutine(wait());
     }
 
     IEnumerator wait()

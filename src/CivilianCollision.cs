@@ -16,9 +16,9 @@ public class CivilianCollision : MonoBehaviour {
     void OnTriggerEnter(Collider other)
     {
         Debug.Log(LayerMask.LayerToName(other.gameObject.layer) + " Other Tag civilian");
-        // Touching a passenger fails the level only while the bus moves faster than 1 forward and
-        // it is not pick/drop time. The fail panel opens one second later.
-        if (other.gameObject.layer == LayerMask.NameToLayer("Passenger") && !GameManager.instance.isPickDropTime && GetComponentInParent<EVP.VehicleController>().speed > 1)
+        // Touching a passenger fails the level only while the bus moves faster than 1 either way
+        // and it is not pick/drop time. The fail panel opens one second later.
+        if (other.gameObject.layer == LayerMask.NameToLayer("Passenger") && !GameManager.instance.isPickDropTime && Mathf.Abs(GetComponentInParent<EVP.VehicleController>().speed) > 1)
         {
             Invoke("LevelFail", 1);
         }else if (other.GetComponent<AgentsAreaController>())

@@ -231,6 +231,8 @@ public class GameManager : MonoBehaviour
 
     public void ControlMinimap(bool isFullscreen)
     {
+        bl_MiniMap.isFullScreen = isFullscreen;
+        m_bl_MiniMap.ToggleSize();
     }
 
     public void DrivingSwitch(int input_choice)

@@ -99,7 +99,7 @@ public class IndicatorHandling : MonoBehaviour
         }
         else
         {
-            eventHandlingObject.GetComponent<IndicatorHandling>().enabled = false;
+            enabled = false;
         }
         // Seeds the heading so the first Update does not register a turn from the default value 0.
         currentTurnAngle = GetRequiredAngle();
@@ -309,8 +309,8 @@ public class IndicatorHandling : MonoBehaviour
 
     /// <summary>
     /// Hazard mode turns both indicators on. StopAllCoroutines stops any single-side blink loop
-    /// first, so only one loop runs per side. It also cancels a pending wait, which leaves check
-    /// set.
+    /// first, so only one loop runs per side. A pending wait is started again, so the block after a
+    /// scored turn still ends.
     /// </summary>
     public void Alert()
     {
@@ -318,6 +318,8 @@ public class IndicatorHandling : MonoBehaviour
         if (alert)
         {
             StopAllCoroutines();
+            if (check)
+                StartCoroutine(wait());
             right_indicator = true;
             left_indicator = true;
             Debug.Log("sound_manager:" + sound_manager);

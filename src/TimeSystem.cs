@@ -90,8 +90,8 @@ public class TimeSystem : MonoBehaviour
 
     public void ResetTime(float t)
     {
-        // Remaining time is replaced, not added to, while total_time keeps growing by t.
-        time = t;
+        // t is added both to the remaining time and to total_time.
+        time += t;
         check = true;
         total_time += t;
         GameManager.instance.GetMoreTimeButton.SetActive(false);

@@ -51,8 +51,8 @@ public class VehicleManager : MonoBehaviour
             map.SetTarget(vehicles[DataStorage.current_vehicle]);
         }
 
-        // Vehicle 0 never gets upgrades on load.
-        if (DataStorage.current_vehicle > 0)
+        // Every vehicle gets its upgrades on load.
+        if (DataStorage.current_vehicle >= 0)
         {
             SetVehicleProperties(vehicles[DataStorage.current_vehicle].GetComponent<EVP.VehicleController>());
         }

@@ -91,6 +91,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public static float Abs(float v) { return Math.Abs(v); }
         public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }

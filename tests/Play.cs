@@ -57,6 +57,35 @@ public static class Play
         if (pressed) Do("release " + pedal);
     }
 
+    /// <summary>Drives on and steers with an arrow until the bus heads the given way.</summary>
+    public static void Turn(string arrow, float heading)
+    {
+        DriveUntil(() => Car.speed > 4, 6);
+        Do("press " + arrow);
+        DriveUntil(() => Math.Abs(Mathf.DeltaAngle(Bus.transform.eulerAngles.y, heading)) < 5, 6);
+        Do("release " + arrow);
+    }
+
+    /// <summary>Parks in the next bay, opens the doors, waits for every passenger and closes them.</summary>
+    public static void ServeStop()
+    {
+        DriveUntil(() => Shows("OpenDoor"));
+        Do("click OpenDoor");
+        for (int i = 0; i < 3000 && !Shows("CloseDoor"); i++) EngineLoop.Frame();
+        Do("click CloseDoor", "wait 2");
+    }
+
+    /// <summary>Test setup: the round goes on from stop s, with the bus 12 m before it.</summary>
+    public static void JumpToStop(int s)
+    {
+        GameObject.Find("Stop0").SetActive(false);
+        var stop = GameObject.Find("Level" + DataStorage.current_level).transform.Find("Stop" + s).gameObject;
+        stop.SetActive(true);
+        DataStorage.count_stop = s;
+        Bus.transform.position = stop.transform.position - new Vector3(0, 0, 12);
+        EngineLoop.Frame();
+    }
+
     public static void Stop()
     {
         Do("press Handbrake");
