@@ -100,8 +100,10 @@ public static class Gameplay
         cameras.camera_view = Make.Obj("MainCamera").AddComponent<EVP.VehicleCameraController>();
         cameras.cameraNoText = new[] { Make.Text("CameraNo", ui) };
 
-        message.positive_points_msg = new[] { "XPGain", "IndicatorXP", "SignalXP", "ParkingXP" }.Select(n => Message(n, ui, "+")).ToArray();
-        message.negative_points_msg = new[] { "XPLoss", "IndicatorPenalty", "SignalPenalty", "HitPenalty" }.Select(n => Message(n, ui, "-")).ToArray();
+        message.positive_points_msg = new[] { ("XPGain", "XP up"), ("IndicatorXP", "Indicated turn"), ("SignalXP", "Green light"), ("ParkingXP", "Parked") }
+            .Select(m => Message(m.Item1, ui, m.Item2)).ToArray();
+        message.negative_points_msg = new[] { ("XPLoss", "XP down"), ("IndicatorPenalty", "Turn without indicator"), ("SignalPenalty", "Red light"), ("HitPenalty", "Hit") }
+            .Select(m => Message(m.Item1, ui, m.Item2)).ToArray();
         message.cash_message = Message("CashMessage", ui, "+500 cash");
         message.seat_belt_message = Message("SeatBeltMessage", ui, "Seat belt on +100 XP");
         message.wrongDirection_message = Message("WrongDirection", ui, "Wrong way round: park facing the other way");

@@ -7,7 +7,9 @@ public static class Program
     public static void Main()
     {
         Host.Start();
-        EngineLoop.Run(0.1f);
+        // The splash screen runs by itself until the main menu comes.
+        while (Application.loadedLevel == 0) EngineLoop.Frame();
+        EngineLoop.Frame();
         Console.WriteLine(Host.Screen());
         string line;
         while (!EngineLoop.quitRequested && (line = Console.ReadLine()) != null)

@@ -47,7 +47,7 @@ namespace EVP
                 if (!changingGear)
                     speed = Mathf.Clamp(speed + throttleInput * maxDriveForce / mass * dt, -maxSpeedReverse, maxSpeedForward);
             }
-            else speed = Math.Sign(speed) * Math.Max(Math.Abs(speed) - 1f * dt, 0f);
+            else speed = Math.Sign(speed) * Math.Max(Math.Abs(speed) - 0.3f * dt, 0f);
             if (handbrakeInput > 0) speed = Math.Sign(speed) * Math.Max(Math.Abs(speed) - handbrakeInput * brake, 0f);
 
             int gear = 0;

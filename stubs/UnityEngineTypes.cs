@@ -20,7 +20,6 @@ namespace UnityEngine
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 right { get { return new Vector3(1, 0, 0); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -189,7 +188,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material material = new Material();
     }
 
@@ -202,7 +200,6 @@ namespace UnityEngine
     {
         public float volume = 1f;
         public bool mute, loop;
-        public AudioClip clip;
         public bool isPlaying { get; private set; }
         public AudioClip lastOneShot { get; private set; }
         public void Play() { isPlaying = true; }
@@ -228,7 +225,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
     }
@@ -245,7 +241,6 @@ namespace UnityEngine
     {
         public GameObject gameObject;
         public Collider collider;
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     /// <summary>Plain physics: world-space boxes; triggers enter and exit, solids touching a body collide.</summary>
@@ -271,7 +266,7 @@ namespace UnityEngine
         internal static void Step()
         {
             var all = EngineLoop.objects.Where(g => !g.IsDead && g.activeInHierarchy)
-                .SelectMany(g => g.comps).OfType<BoxCollider>().Where(c => c.enabled).ToList();
+                .SelectMany(g => g.comps).OfType<BoxCollider>().ToList();
             var bounds = all.ToDictionary(c => c, Bounds);
             var bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
             var now = new HashSet<(BoxCollider, BoxCollider)>();
