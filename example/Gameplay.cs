@@ -173,17 +173,7 @@ public static class Gameplay
         var final = Make.Ui("FinalPanel", dialogues, false).transform;
         Make.Text("FinalTitle", final, "Every level done: free mode is unlocked");
         Make.Button("Home", final, () => handle("Home"));
-        var icons = hud.AddComponent<RandomIconsHandling>();
-        manager.random_icons = icons;
-        icons.maximum_icons = 5;
-        icons.icons = Make.Assets<Sprite>("game icon ", 5);
-        icons.links = Enumerable.Range(0, 5).Select(i => "https://example.com/game" + i).ToArray();
-        icons.icon_positions = new[] { "Game1", "Game2", "Game3" }.Select(n =>
-        {
-            var b = Make.Button(n, final, () => icons.GameLinks(n));
-            b.gameObject.AddComponent<Animation>();
-            return b.GetComponent<Image>();
-        }).ToArray();
+        manager.random_icons = Make.Icons(hud, final);
         var rating = Make.Ui("RatingDialog", dialogues, false).transform;
         Make.Text("RatingText", rating, "Enjoying the game? Rate it");
         Make.Button("Rate", rating, () => handle("Rate"));

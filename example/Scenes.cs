@@ -60,6 +60,21 @@ public static class Make
     {
         return Enumerable.Range(0, count).Select(i => new T { name = name + i }).ToArray();
     }
+    /// <summary>Cross-promotion: five games, three icon buttons that open their links.</summary>
+    public static RandomIconsHandling Icons(GameObject holder, Transform panel)
+    {
+        var icons = holder.AddComponent<RandomIconsHandling>();
+        icons.maximum_icons = 5;
+        icons.icons = Assets<Sprite>("game icon ", 5);
+        icons.links = Enumerable.Range(0, 5).Select(i => "https://example.com/game" + i).ToArray();
+        icons.icon_positions = new[] { "Game1", "Game2", "Game3" }.Select(n =>
+        {
+            var b = Button(n, panel, () => icons.GameLinks(n));
+            b.gameObject.AddComponent<Animation>();
+            return b.GetComponent<Image>();
+        }).ToArray();
+        return icons;
+    }
     public static Sprite Sprite(string name) { return new Sprite { name = name }; }
     public static float[] Floats(params float[] values) { return values; }
 }
@@ -148,17 +163,7 @@ public static class Scenes
         Make.Button("Cancel", settings.transform, () => handle("Cancel"));
 
         var exit = Make.Ui("ExitDialog", root.transform, false);
-        var icons = root.AddComponent<RandomIconsHandling>();
-        menu.random_icons = icons;
-        icons.maximum_icons = 5;
-        icons.icons = Make.Assets<Sprite>("game icon ", 5);
-        icons.links = Enumerable.Range(0, 5).Select(i => "https://example.com/game" + i).ToArray();
-        icons.icon_positions = new[] { "Game1", "Game2", "Game3" }.Select(n =>
-        {
-            var b = Make.Button(n, exit.transform, () => icons.GameLinks(n));
-            b.gameObject.AddComponent<Animation>();
-            return b.GetComponent<Image>();
-        }).ToArray();
+        menu.random_icons = Make.Icons(root, exit.transform);
         Make.Button("Quit", exit.transform, () => handle("Quit"));
         Make.Button("Cancel", exit.transform, () => handle("Cancel"));
 
