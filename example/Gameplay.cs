@@ -204,6 +204,7 @@ public static class Gameplay
         vehicleManager.vehicle_position = Enumerable.Range(0, 10).Select(l => Spot("Start" + l, new Vector3(l * LevelSpacing, 0, 0))).ToArray();
         vehicleManager.school_bus_position = Enumerable.Range(0, 3).Select(b => Spot("SchoolBusStart" + b, new Vector3(2000 + b * LevelSpacing, 0, 0))).ToArray();
 
+        // Each level gets as many stops as the game's own drop table gives drops for it.
         var dropCounts = new PassengerDropCount();
         typeof(PassengerDropCount).GetMethod("Start", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dropCounts, null);
         var levels = Make.Obj("Levels").transform;

@@ -18,4 +18,14 @@ public class StartTests
         Assert.Equal(0.5f, music[1].volume);
         Assert.Empty(EngineLoop.errors);
     }
+
+    [Fact]
+    public void Ads_removed_in_an_earlier_run_stay_removed_at_the_next_start()
+    {
+        Host.Start();
+        PlayerPrefs.SetInt("RemoveAds", 1);
+        EngineLoop.Run(8);
+        Assert.True(PluginsInitialization.isRemoveAds);
+        Assert.False(ConsoliAds.Instance.bannerShown);
+    }
 }
