@@ -121,14 +121,14 @@ public static class Host
 
     static IEnumerable<T> Active<T>(string name) where T : Component
     {
-        return EngineLoop.Objects.Where(g => g.name == name && g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null);
+        return EngineLoop.Objects.Where(g => g.name == name).Select(g => g.GetComponent<T>()).Where(c => c != null);
     }
 
     /// <summary>The screen: the scene, each active text, each active button.</summary>
     public static string Screen()
     {
         var text = new StringBuilder("scene " + Application.loadedLevel + " " + sceneNames[Application.loadedLevel] + "\n");
-        var live = EngineLoop.Objects.Where(g => g.activeInHierarchy).ToList();
+        var live = EngineLoop.Objects;
         foreach (var t in live.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.enabled))
             text.Append(t.name + ": " + t.text + "\n");
         var buttons = live.Where(g => g.GetComponent<Button>() != null || g.GetComponent<PointerControl>() != null).Select(g =>

@@ -265,7 +265,7 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            var all = EngineLoop.objects.Where(g => !g.IsDead && g.activeInHierarchy)
+            var all = EngineLoop.Objects
                 .SelectMany(g => g.comps).OfType<BoxCollider>().ToList();
             var bounds = all.ToDictionary(c => c, Bounds);
             var bodies = all.ToDictionary(c => c, c => c.attachedRigidbody);
