@@ -200,7 +200,7 @@ public static class Gameplay
         vehicle.brakelight_material = Make.Assets<Material>("brake light ", 2);
         vehicle.busTextures = Enumerable.Range(0, 7).Select(i => new BusTexture { baseImage = new Texture(), normalImage = new Texture() }).ToArray();
         var vehicles = Make.Obj("Vehicles").transform;
-        vehicleManager.vehicles = Enumerable.Range(0, 6).Select(i => Bus("Bus" + i, vehicles)).Concat(new[] { SchoolBus(vehicles) }).ToArray();
+        vehicleManager.vehicles = Enumerable.Range(0, 6).Select(i => Bus("Bus" + i, vehicles)).Concat(new[] { BusBase("SchoolBus", vehicles) }).ToArray();
         vehicleManager.vehicle_position = Enumerable.Range(0, 10).Select(l => Spot("Start" + l, new Vector3(l * LevelSpacing, 0, 0))).ToArray();
         vehicleManager.school_bus_position = Enumerable.Range(0, 3).Select(b => Spot("SchoolBusStart" + b, new Vector3(2000 + b * LevelSpacing, 0, 0))).ToArray();
 
@@ -247,6 +247,17 @@ public static class Gameplay
         return go;
     }
 
+    /// <summary>The front and back triggers at either end of a bus or a bay.</summary>
+    static GameObject[] EndTriggers(Transform parent)
+    {
+        return new[] { ("FrontTrigger", 4.5f), ("BackTrigger", -4.5f) }.Select(end =>
+        {
+            var trigger = At(end.Item1, parent, new Vector3(0, 0, end.Item2));
+            Box(trigger, new Vector3(0, 1, 0), Vector3.one, true);
+            return trigger;
+        }).ToArray();
+    }
+
     static GameObject Spot(string name, Vector3 position) { return At(name, null, position); }
 
     static GameObject Walker(string name, Transform parent, Vector3 localPosition, bool active)
@@ -281,9 +292,7 @@ public static class Gameplay
         View("FollowView", views, EVP.VehicleCameraController.Mode.SmoothFollow, false);
         View("OrbitView", views, EVP.VehicleCameraController.Mode.MouseOrbit, false);
         Make.Obj("Audio", bus.transform);
-        var triggers = Make.Obj("Trigger", bus.transform).transform;
-        Box(At("FrontTrigger", triggers, new Vector3(0, 0, 4.5f)), new Vector3(0, 1, 0), Vector3.one, true);
-        Box(At("BackTrigger", triggers, new Vector3(0, 0, -4.5f)), new Vector3(0, 1, 0), Vector3.one, true);
+        EndTriggers(Make.Obj("Trigger", bus.transform).transform);
         var sensor = At("Sensor", bus.transform, Vector3.zero);
         Box(sensor, new Vector3(0, 1.5f, 0), new Vector3(3, 3, 10.5f), true);
         sensor.AddComponent<IndicatorHandling>().light_mats = Make.Assets<Material>("indicator ", 2);
@@ -330,10 +339,10 @@ public static class Gameplay
         At("BusStopCamTransform", t, new Vector3(6, 3, 0));
         var riders = Make.Obj("DropPassenger", t).transform;
         for (int i = 0; i < 20; i++) Walker("Drop", riders, new Vector3(1, 0, 0), false);
-        Box(At("Pick", t.Find("Trigger"), new Vector3(1.8f, 0, 3)), new Vector3(0, 1, 0), new Vector3(1, 2, 1), true);
-        foreach (string trigger in new[] { "FrontTrigger", "BackTrigger" })
-            t.Find("Trigger").Find(trigger).gameObject.AddComponent<ParkingHandling>();
-        t.Find("Trigger").Find("Pick").gameObject.AddComponent<PassengerTrigger>();
+        foreach (Transform trigger in t.Find("Trigger")) trigger.gameObject.AddComponent<ParkingHandling>();
+        var pick = At("Pick", t.Find("Trigger"), new Vector3(1.8f, 0, 3));
+        Box(pick, new Vector3(0, 1, 0), new Vector3(1, 2, 1), true);
+        pick.AddComponent<PassengerTrigger>();
         var lights = Make.Obj("Lights", t).transform;
         foreach (string light in new[] { "BrakeLight", "HeadLight", "LeftIndicatorLight", "RightIndicatorLight", "ReverseLight" })
         {
@@ -349,11 +358,6 @@ public static class Gameplay
         Make.Obj("WheelMesh", t).AddComponent<TyreRotate>();
         Make.Ui("MinimapHolder", t);
         return bus;
-    }
-
-    static GameObject SchoolBus(Transform parent)
-    {
-        return BusBase("SchoolBus", parent);
     }
 
     static GameObject Level(int level, Transform parent, int[,] drops, Transform obstacles)
@@ -376,8 +380,7 @@ public static class Gameplay
             for (int i = 0; i < waiting; i++) Walker("Pick", passengers, new Vector3(4.5f + (i / 8) * 0.8f, 0, 1 + 0.7f * (i % 8)), true);
             var bay = Make.Obj("Bay", stop.transform);
             bay.AddComponent<bl_MiniMapItem>();
-            Box(At("FrontTrigger", bay.transform, new Vector3(0, 0, 4.5f)), new Vector3(0, 1, 0), Vector3.one, true);
-            Box(At("BackTrigger", bay.transform, new Vector3(0, 0, -4.5f)), new Vector3(0, 1, 0), Vector3.one, true);
+            EndTriggers(bay.transform);
             var drop = At("Drop", stop.transform, new Vector3(6, 0, -2));
             Box(drop, new Vector3(0, 1, 0), new Vector3(2, 2, 2), true);
             drop.AddComponent<PassengerTrigger>();
@@ -428,12 +431,8 @@ public static class Gameplay
             var bay = At("SchoolBay" + b, root.transform, new Vector3(0, 0, 30 * (b + 1)), b == 0);
             bay.AddComponent<bl_MiniMapItem>();
             bay.AddComponent<BonusTarget>();
-            foreach (var (name, z) in new[] { ("FrontTrigger", 4.5f), ("BackTrigger", -4.5f) })
-            {
-                var trigger = At(name, bay.transform, new Vector3(0, 0, z));
-                Box(trigger, new Vector3(0, 1, 0), Vector3.one, true);
+            foreach (var trigger in EndTriggers(bay.transform))
                 trigger.AddComponent<SchoolBusParking>().next_parking = next;
-            }
             next = bay;
         }
         return root;

@@ -76,7 +76,6 @@ public static class Make
         return icons;
     }
     public static Sprite Sprite(string name) { return new Sprite { name = name }; }
-    public static float[] Floats(params float[] values) { return values; }
 }
 
 public static class Scenes
@@ -220,10 +219,10 @@ public static class Scenes
         select.propertySliders = stats.Select(s => Make.Slider(s + "Max", root.transform, null)).ToArray();
         select.propertyHandleSlideArea = stats.Select(s => Make.Ui(s + "Handle", root.transform)).ToArray();
         select.propertyUpgradeText = stats.Select(s => Make.Text(s + "Upgrades", root.transform)).ToArray();
-        select.accelaration = Make.Floats(0.3f, 0.35f, 0.4f, 0.45f, 0.5f, 0.55f);
-        select.suspension = Make.Floats(0.4f, 0.4f, 0.45f, 0.45f, 0.5f, 0.5f);
-        select.brake = Make.Floats(0.3f, 0.35f, 0.35f, 0.4f, 0.45f, 0.5f);
-        select.power = Make.Floats(0.3f, 0.35f, 0.4f, 0.45f, 0.5f, 0.55f);
+        select.accelaration = new[] { 0.3f, 0.35f, 0.4f, 0.45f, 0.5f, 0.55f };
+        select.suspension = new[] { 0.4f, 0.4f, 0.45f, 0.45f, 0.5f, 0.5f };
+        select.brake = new[] { 0.3f, 0.35f, 0.35f, 0.4f, 0.45f, 0.5f };
+        select.power = new[] { 0.3f, 0.35f, 0.4f, 0.45f, 0.5f, 0.55f };
         select.passenger_count = new[] { 30, 35, 40, 45, 50, 55 };
         select.vehicle_prices = new[] { 0, 5000, 10000, 20000, 35000, 50000 };
         select.upgradeCost = new[] { 1000, 2000, 3000, 4000 };

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 #if UNITY_ADS
+using UnityEngine.Advertisements;
 #endif
 
 

@@ -192,16 +192,6 @@ public class bl_MiniMapItem : MonoBehaviour
     }
 }
 
-namespace UnityEngine.Events
-{
-    public class UnityEvent<T0, T1>
-    {
-        readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
-        public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
-        public void Invoke(T0 a, T1 b) { foreach (var l in listeners.ToArray()) l(a, b); }
-    }
-}
-
 namespace UnityStandardAssets.Characters.ThirdPerson
 {
     /// <summary>Walks its NavMeshAgent toward the target.</summary>

@@ -342,6 +342,13 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg) { foreach (var l in listeners.ToList()) EngineLoop.Guard(() => l(arg)); }
     }
+
+    public class UnityEvent<T0, T1>
+    {
+        readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
+        public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
+        public void Invoke(T0 arg0, T1 arg1) { foreach (var l in listeners.ToList()) EngineLoop.Guard(() => l(arg0, arg1)); }
+    }
 }
 
 namespace UnityEngine.AI

@@ -8,9 +8,7 @@ public class StartTests
     [Fact]
     public void Splash_sets_up_plugins_and_analytics_then_opens_the_main_menu_with_its_music()
     {
-        Host.Start();
-        EngineLoop.Run(8);
-        Assert.StartsWith("scene 1 MainMenu", Host.Screen());
+        Play.Menu();
         Assert.True(PluginsInitialization.isPluginInitialized);
         Assert.True(GameAnalyticsSDK.GameAnalytics.initialized);
         var music = Object.FindObjectOfType<MusicManager>().m_audioSources;
