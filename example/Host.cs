@@ -47,8 +47,9 @@ public static class Host
         switch (words[0])
         {
             case "click":
-                var button = Active<Button>(rest).FirstOrDefault(b => b.interactable && b.enabled);
-                if (button == null) return "no button " + rest;
+                var shown = Active<Button>(rest).Where(b => b.enabled).ToList();
+                var button = shown.FirstOrDefault(b => b.interactable);
+                if (button == null) return (shown.Count > 0 ? "button is off: " : "no button ") + rest;
                 button.onClick.Invoke();
                 return Settle();
             case "press":
