@@ -59,13 +59,15 @@ public static class Host
                 if (words[0] == "press") control.down.Invoke(); else control.up.Invoke();
                 return Settle();
             case "hold":
+                if (!hasNumber) return "hold needs seconds: " + rest;
                 string held = Do("press " + allButLast);
                 if (held != "") return held;
                 EngineLoop.Run(last);
                 return Do("release " + allButLast);
             case "slide":
                 var slider = Active<Slider>(allButLast).FirstOrDefault();
-                if (slider == null || !hasNumber) return "no slider " + allButLast;
+                if (!hasNumber) return "slide needs a value: " + rest;
+                if (slider == null) return "no slider " + allButLast;
                 slider.value = last;
                 return Settle();
             case "tilt":
@@ -125,7 +127,7 @@ public static class Host
         return EngineLoop.Objects.Where(g => g.name == name).Select(g => g.GetComponent<T>()).Where(c => c != null);
     }
 
-    /// <summary>The screen: the scene, each active text, each active button.</summary>
+    /// <summary>The screen: the scene, each active text, each active button and each active slider.</summary>
     public static string Screen()
     {
         var text = new StringBuilder("scene " + Application.loadedLevel + " " + sceneNames[Application.loadedLevel] + "\n");
@@ -139,6 +141,8 @@ public static class Host
             return g.name + (sprite != null ? "[" + sprite.name + "]" : "") + (b != null && !b.interactable ? "(off)" : "");
         });
         text.Append("buttons: " + string.Join(", ", buttons));
+        var sliders = live.Select(g => g.GetComponent<Slider>()).Where(s => s != null).Select(s => s.name + " " + s.value.ToString("0.##", CultureInfo.InvariantCulture)).ToList();
+        if (sliders.Count > 0) text.Append("\nsliders: " + string.Join(", ", sliders));
         return text.ToString();
     }
 }
