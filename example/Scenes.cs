@@ -10,14 +10,14 @@ public static class Make
 {
     public static GameObject Obj(string name, Transform parent = null, bool active = true)
     {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.SetActive(active);
-        return go;
+        return Place(new GameObject(name), parent, active);
     }
     public static GameObject Ui(string name, Transform parent = null, bool active = true)
     {
-        var go = new GameObject(name, typeof(RectTransform));
+        return Place(new GameObject(name, typeof(RectTransform)), parent, active);
+    }
+    static GameObject Place(GameObject go, Transform parent, bool active)
+    {
         go.transform.SetParent(parent, false);
         go.SetActive(active);
         return go;
