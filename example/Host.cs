@@ -44,6 +44,7 @@ public static class Host
         string allButLast = string.Join(" ", words.Skip(1).Take(words.Length - 2));
         float last = 0;
         bool hasNumber = words.Length > 1 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out last);
+        if (!hasNumber && new[] { "hold", "slide", "tilt", "wheel", "wait" }.Contains(words[0])) return words[0] + " needs a number: " + rest;
         switch (words[0])
         {
             case "click":
@@ -59,14 +60,12 @@ public static class Host
                 if (words[0] == "press") control.down.Invoke(); else control.up.Invoke();
                 return Settle();
             case "hold":
-                if (!hasNumber) return "hold needs seconds: " + rest;
                 string held = Do("press " + allButLast);
                 if (held != "") return held;
                 EngineLoop.Run(last);
                 return Do("release " + allButLast);
             case "slide":
                 var slider = Active<Slider>(allButLast).FirstOrDefault();
-                if (!hasNumber) return "slide needs a value: " + rest;
                 if (slider == null) return "no slider " + allButLast;
                 slider.value = last;
                 return Settle();
