@@ -50,25 +50,25 @@ public static class Host
         switch (words[0])
         {
             case "click":
-                var shown = Active<Button>(rest).Where(b => b.enabled).ToList();
+                var shown = Active<Button>(name).Where(b => b.enabled).ToList();
                 var button = shown.FirstOrDefault(b => b.interactable);
-                if (button == null) return (shown.Count > 0 ? "button is off: " : "no button ") + rest;
+                if (button == null) return (shown.Count > 0 ? "button is off: " : "no button ") + name;
                 button.onClick.Invoke();
                 return Settle();
             case "press":
             case "release":
-                var control = Active<PointerControl>(rest).FirstOrDefault();
-                if (control == null) return "no control " + rest;
+                var control = Active<PointerControl>(name).FirstOrDefault();
+                if (control == null) return "no control " + name;
                 if (words[0] == "press") control.down.Invoke(); else control.up.Invoke();
                 return Settle();
             case "hold":
-                string held = Do("press " + allButLast);
+                string held = Do("press " + name);
                 if (held != "") return held;
                 EngineLoop.Run(last);
-                return Do("release " + allButLast);
+                return Do("release " + name);
             case "slide":
-                var slider = Active<Slider>(allButLast).FirstOrDefault();
-                if (slider == null) return "no slider " + allButLast;
+                var slider = Active<Slider>(name).FirstOrDefault();
+                if (slider == null) return "no slider " + name;
                 slider.value = last;
                 return Settle();
             case "tilt":
