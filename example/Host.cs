@@ -46,7 +46,7 @@ public static class Host
         bool hasNumber = words.Length > 1 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out last);
         string name = hasNumber && (words[0] == "hold" || words[0] == "slide") ? allButLast : rest;
         if (name == "" && new[] { "click", "press", "release", "hold", "slide" }.Contains(words[0])) return words[0] + " needs a name";
-        if (!hasNumber && new[] { "hold", "slide", "tilt", "wheel", "wait" }.Contains(words[0])) return words[0] + " needs a number: " + rest;
+        if (!hasNumber && new[] { "hold", "slide", "tilt", "wheel", "wait" }.Contains(words[0])) return words[0] + " needs a number" + (rest == "" ? "" : ": " + rest);
         switch (words[0])
         {
             case "click":
