@@ -128,7 +128,7 @@ public static class Host
         return EngineLoop.Objects.Where(g => g.name == name).Select(g => g.GetComponent<T>()).Where(c => c != null);
     }
 
-    /// <summary>The screen: the scene, each active text, each active button and each active slider.</summary>
+    /// <summary>The screen: the scene, each active text, each active button, each other active image and each active slider.</summary>
     public static string Screen()
     {
         var text = new StringBuilder("scene " + Application.loadedLevel + " " + sceneNames[Application.loadedLevel] + "\n");
@@ -142,6 +142,9 @@ public static class Host
             return g.name + (sprite != null ? "[" + sprite.name + "]" : "") + (b != null && !b.interactable ? "(off)" : "");
         });
         text.Append("buttons: " + string.Join(", ", buttons));
+        var images = live.Where(g => g.GetComponent<Button>() == null && g.GetComponent<PointerControl>() == null).Select(g => g.GetComponent<Image>()).Where(i => i != null)
+            .Select(i => i.name + (i.sprite != null ? "[" + i.sprite.name + "]" : "") + (i.fillAmount < 1 ? " " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : "")).ToList();
+        if (images.Count > 0) text.Append("\nimages: " + string.Join(", ", images));
         var sliders = live.Select(g => g.GetComponent<Slider>()).Where(s => s != null).Select(s => s.name + " " + s.value.ToString("0.##", CultureInfo.InvariantCulture)).ToList();
         if (sliders.Count > 0) text.Append("\nsliders: " + string.Join(", ", sliders));
         return text.ToString();
