@@ -135,15 +135,12 @@ public static class Host
         var live = EngineLoop.Objects;
         foreach (var t in live.Select(g => g.GetComponent<Text>()).Where(t => t != null && t.enabled))
             text.Append(t.name + ": " + t.text + "\n");
-        var buttons = live.Where(g => g.GetComponent<Button>() != null || g.GetComponent<PointerControl>() != null).Select(g =>
-        {
-            var b = g.GetComponent<Button>();
-            var sprite = g.GetComponent<Image>()?.sprite;
-            return g.name + (sprite != null ? "[" + sprite.name + "]" : "") + (b != null && !b.interactable ? "(off)" : "");
-        });
+        bool IsControl(GameObject g) => g.GetComponent<Button>() != null || g.GetComponent<PointerControl>() != null;
+        string SpriteOf(Image image) => image?.sprite != null ? "[" + image.sprite.name + "]" : "";
+        var buttons = live.Where(IsControl).Select(g => g.name + SpriteOf(g.GetComponent<Image>()) + (g.GetComponent<Button>()?.interactable == false ? "(off)" : ""));
         text.Append("buttons: " + string.Join(", ", buttons));
-        var images = live.Where(g => g.GetComponent<Button>() == null && g.GetComponent<PointerControl>() == null).Select(g => g.GetComponent<Image>()).Where(i => i != null)
-            .Select(i => i.name + (i.sprite != null ? "[" + i.sprite.name + "]" : "") + (i.fillAmount < 1 ? " " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : "")).ToList();
+        var images = live.Where(g => !IsControl(g)).Select(g => g.GetComponent<Image>()).Where(i => i != null)
+            .Select(i => i.name + SpriteOf(i) + (i.fillAmount < 1 ? " " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : "")).ToList();
         if (images.Count > 0) text.Append("\nimages: " + string.Join(", ", images));
         var sliders = live.Select(g => g.GetComponent<Slider>()).Where(s => s != null).Select(s => s.name + " " + s.value.ToString("0.##", CultureInfo.InvariantCulture)).ToList();
         if (sliders.Count > 0) text.Append("\nsliders: " + string.Join(", ", sliders));
