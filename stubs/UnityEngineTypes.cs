@@ -396,6 +396,7 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEngine.Events.UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
+    /// <summary>A slider over Unity's default range, 0 to 1; each change is reported.</summary>
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEngine.Events.UnityEvent<float> { }
@@ -404,7 +405,7 @@ namespace UnityEngine.UI
         public float value
         {
             get { return current; }
-            set { if (current == value) return; current = value; onValueChanged.Invoke(value); }
+            set { value = Mathf.Clamp01(value); if (current == value) return; current = value; onValueChanged.Invoke(value); }
         }
     }
 }
