@@ -32,6 +32,7 @@ public class CheckPost : MonoBehaviour
     {
         if (other.CompareTag("PlayerBody"))
         {
+            StopAllCoroutines();
             StartCoroutine(LiftBarrier());
         }
     }
@@ -40,6 +41,7 @@ public class CheckPost : MonoBehaviour
     {
         if (other.CompareTag("PlayerBody"))
         {
+            StopAllCoroutines();
             StartCoroutine(DropBarrier());
         }
     }

@@ -104,6 +104,9 @@ public class GameManager : MonoBehaviour
         DataStorage.count_stop = 0;
         DataStorage.current_level_cash = 0;
         DataStorage.level_complete = false;
+        SchoolBusParking.count = 0;
+        ParkingHandling.count = 0;
+        ParkingHandling.wrongCount = 0;
         if (DataStorage.current_mode == 0)
         {
             // A bonus_level of -1 means a normal career level. Any other value is an index into
@@ -383,6 +386,8 @@ public class GameManager : MonoBehaviour
             if (DataStorage.Cash() >= 500)
             {
                 DataStorage.Cash(DataStorage.Cash() - 500);
+                RewardedVideoHandler.m_RewardedVideoType = reward_type == 0 ? RewardedVideoType.TimesUp : RewardedVideoType.Fuel;
+                PluginsInitialization.isRewarded = false;
                 VideoComplete();
             }
             else
@@ -514,6 +519,7 @@ public class GameManager : MonoBehaviour
             {
                 player.GetComponent<DistanceCalculation>().ResetDistance();
                 fuel_handling.ResetFuel();
+                time_system.TimeStopResume(true);
 				GameAnalytics.NewDesignEvent("RewardedVideo:Gameplay_Screen:Fuel_VideoCompleted", 0);
                 DeactiveAllPanels();
 				PluginsInitialization.isRewarded = true;
@@ -550,6 +556,7 @@ public class GameManager : MonoBehaviour
 			PlayerStop(false);
 			StartCoroutine(waitForSound(true));
 			ResetRVButtons();
+			ControlSwitching(DataStorage.SteeringSelection());
 		}
 	}
 

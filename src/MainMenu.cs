@@ -336,6 +336,7 @@ public class MainMenu : MonoBehaviour
             PluginsInitialization.isRewarded = true;
         }
         ResetRVButtons();
+        ControlsSwitching(DataStorage.SteeringSelection());
     }
 
     public void WatchTiltRV()

@@ -53,6 +53,7 @@ public class ModeSelection:MonoBehaviour
 			LoadingImage.SetActive(true);
 			DataStorage.current_mode = 1;
 			DataStorage.bonus_level = -1;
+			DataStorage.current_level = 0;
 			StartCoroutine(GoToNextScene());
 			
 			GameAnalytics.NewDesignEvent("UI_Navigation:Mode_Selection_Screen:Mode_" + DataStorage.current_mode + "_BtnClick", 0f);

@@ -44,8 +44,7 @@ public class ResultShow : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds the level bonus only on completion, then banks XP × 10 + level cash; calling it twice
-    /// adds to the cash again.
+    /// Adds the level bonus only on completion, then banks XP × 10 + level cash.
     /// </summary>
     public void CalculateResult()
     {
@@ -141,13 +140,14 @@ public class ResultShow : MonoBehaviour
     }
 
     /// <summary>
-    /// Reruns CalculateResult, which banks the reward again, then animates level cash and total
-    /// from their old values to the new ones.
+    /// Takes the first banking back and reruns CalculateResult, so the doubled total is banked
+    /// once, then animates level cash and total from their old values to the new ones.
     /// </summary>
     IEnumerator DoubleRewardAnim()
     {
         prevLevelCash = DataStorage.current_level_cash;
         prevTotalCash = level_cash;
+        DataStorage.Cash(DataStorage.Cash() - level_cash);
         CalculateResult();
         SetLevelCompleteCash(prevLevelCash);
 

@@ -84,11 +84,15 @@ public class SoundManager : MonoBehaviour
     public void IndicatorStart()
     {
         audio_source[2].mute = false;
+        if (!audio_source[2].isPlaying)
+        {
+            audio_source[2].Play();
+        }
     }
 
     public void IndicatorStop()
     {
-        // The indicator source keeps playing while muted, so IndicatorStart only has to unmute it.
+        // The indicator source is muted, not stopped, and keeps playing for the next IndicatorStart.
         audio_source[2].mute = true;
         if (!audio_source[2].isPlaying)
         {

@@ -54,32 +54,31 @@ public class VehicleManager : MonoBehaviour
         // Every vehicle gets its upgrades on load.
         if (DataStorage.current_vehicle >= 0)
         {
-            SetVehicleProperties(vehicles[DataStorage.current_vehicle].GetComponent<EVP.VehicleController>());
+            SetVehicleProperties(vehicles[DataStorage.current_vehicle].GetComponent<EVP.VehicleController>(), DataStorage.UpgradeVersion);
         }
 
 
     }
 
 
-    void SetVehicleProperties(EVP.VehicleController m_vehicleController)
+    void SetVehicleProperties(EVP.VehicleController m_vehicleController, int steps)
     {
-        // Upgrades add to the current values, so each call stacks on top of earlier ones rather
-        // than setting them afresh.
-        m_vehicleController.maxSpeedForward += DataStorage.UpgradeVersion * acceleration_upgradeFactor;
-        m_vehicleController.maxSpeedReverse += DataStorage.UpgradeVersion * 0.4f;
-        m_vehicleController.maxBrakeForce += DataStorage.UpgradeVersion * brake_upgradeFactor;
-        m_vehicleController.maxDriveForce += DataStorage.UpgradeVersion * power_upgradeFactor;
+        // Adds the given number of upgrade steps to the current values.
+        m_vehicleController.maxSpeedForward += steps * acceleration_upgradeFactor;
+        m_vehicleController.maxSpeedReverse += steps * 0.4f;
+        m_vehicleController.maxBrakeForce += steps * brake_upgradeFactor;
+        m_vehicleController.maxDriveForce += steps * power_upgradeFactor;
 
     }
 
     public void Upgrade(GameObject btn)
     {
+        // Only a granted upgrade adds its one step to the bus in play.
         if (DataStorage.ShouldUpgrade)
         {
             DataStorage.UpgradeVersion++;
+            SetVehicleProperties(vehicles[DataStorage.current_vehicle].GetComponent<EVP.VehicleController>(), 1);
         }
-        // This runs even when no upgrade was granted, so the current bonus is applied once more.
-        SetVehicleProperties(vehicles[DataStorage.current_vehicle].GetComponent<EVP.VehicleController>());
 
         btn.transform.GetChild(0).GetComponent<Text>().text = "Upgrade V" + DataStorage.UpgradeVersion;
         btn.SetActive(DataStorage.ShouldUpgrade);

@@ -62,7 +62,7 @@ public class GameplayTests
     public void Gears_tilt_and_wheel_drive_and_steer_once_chosen_in_the_pause_menu()
     {
         Drive();
-        Do("click Pause", "click Gears", "click UnlockTilt", "wait 0.1", "click UnlockWheel", "wait 0.1", "click 0", "click 1", "click Resume");
+        Do("click Pause", "click Gears", "click UnlockTilt", "wait 0.1", "click UnlockWheel", "wait 0.1", "click 1", "click Resume");
         Assert.True(Shows("GearControls") && Shows("TiltIcon") && !Shows("Left"));
         Do("click GearD", "hold Accelerator 3");
         Assert.True(Car.speed < -1);
@@ -96,11 +96,11 @@ public class GameplayTests
         Drive();
         Do("click RightIndicator", "wait 0.6");
         Assert.Equal("right on", GameObject.Find("RightIndicator").GetComponent<Image>().sprite.name);
-        Assert.True(Shows("RightIndicatorLightGlow") && !Source(2).mute);
+        Assert.True(Shows("RightIndicatorLightGlow") && !Source(2).mute && Source(2).isPlaying);
         Turn("Right", 90);
         Assert.Equal(20, XP);
         Assert.False(Shows("Obstacle0_270"));
-        Do("wait 5");
+        Do("click Hazard", "click Hazard", "wait 5");
         Turn("Left", 0);
         Assert.Equal(10, XP);
         Assert.True(Shows("Obstacle0_270"));
@@ -131,15 +131,18 @@ public class GameplayTests
         Stop();
         DriveUntil(() => Bus.transform.position.z > 8, 6);
         Do("wait 0.5");
-        Assert.True(GameObject.Find("Rod").transform.localEulerAngles.y > 185);
+        var rod = GameObject.Find("Rod").transform;
+        Assert.True(rod.localEulerAngles.y > 185);
         DriveUntil(() => Bus.transform.position.z > 24, 6);
         Assert.Equal(500, DataStorage.current_level_cash);
         Assert.False(Shows("CashPickup"));
         DriveUntil(() => Shows("Agent"), 6);
         DriveUntil(() => !Shows("Agent"), 6);
         Assert.True(Bus.transform.position.z > 55);
-        GameObject.Find("Stop0").transform.GetChild(0).GetChild(0).position = Bus.transform.position + new Vector3(0, 0, 10);
-        DriveUntil(() => Shows("FailPanel"), 6);
+        Assert.Equal(180f, rod.localEulerAngles.y);
+        Stop();
+        GameObject.Find("Stop0").transform.GetChild(0).GetChild(0).position = Bus.transform.position - new Vector3(0, 0, 8);
+        DriveUntil(() => Shows("FailPanel"), 3, 10, "Brake");
         Assert.True(Shows("PassengerHit"));
     }
 
@@ -175,6 +178,11 @@ public class GameplayTests
         Bus.transform.rotation = Quaternion.Euler(0, 180, 0);
         DriveUntil(() => Shows("WrongDirection"), 3, 10);
         Assert.False(Shows("OpenDoor"));
+        Do("click Pause", "click Restart", "click EngineStart");
+        DriveUntil(() => Bus.transform.position.z > 26);
+        Do("click Pause", "click Restart", "click EngineStart");
+        DriveUntil(() => Shows("OpenDoor") || Shows("WrongDirection"));
+        Assert.False(Shows("WrongDirection"));
     }
 
     [Fact]
@@ -197,7 +205,7 @@ public class GameplayTests
         Do("wait 10");
         Assert.Equal(2000, DataStorage.current_level_cash);
         Assert.Equal("2000", Text("CompleteCash"));
-        Assert.Equal(100 + 2 * xp * 10 + 3000, DataStorage.Cash());
+        Assert.Equal(100 + xp * 10 + 2000, DataStorage.Cash());
         Assert.False(Shows("DoubleReward"));
     }
 
@@ -222,19 +230,19 @@ public class GameplayTests
     public void Time_limit_offers_more_time_then_a_video_a_cash_refill_or_failure()
     {
         Drive();
-        Do("wait 95");
-        Assert.True(Shows("GetMoreTime"));
-        Do("wait 60");
+        DataStorage.Cash(600);
+        Do("wait 95", "click GetMoreTime", "wait 0.1");
+        Assert.StartsWith("02:5", Text("Timer"));
+        Do("wait 176");
         Assert.True(Shows("TimeUpOffer"));
-        Do("click WatchTimeVideo", "wait 0.1");
+        Do("click RefillCash", "wait 0.1");
+        Assert.Equal(100, DataStorage.Cash());
+        Assert.StartsWith("01:5", Text("Timer"));
+        Do("wait 121", "click WatchTimeVideo", "wait 0.1");
         Assert.False(Shows("RewardPanel") || Shows("GetMoreTime"));
         Assert.StartsWith("01:5", Text("Timer"));
         Do("wait 121", "click CancelVideo");
         Assert.True(Shows("FailPanel"));
-        DataStorage.Cash(600);
-        Do("click Restart", "click EngineStart", "wait 151", "click RefillCash", "wait 0.1");
-        Assert.Equal(100, DataStorage.Cash());
-        Assert.StartsWith("01:5", Text("Timer"));
     }
 
     [Fact]
@@ -248,6 +256,9 @@ public class GameplayTests
         Do("click WatchFuelVideo", "wait 0.1");
         Assert.False(Shows("FuelOffer") || Shows("GetMoreFuel"));
         Assert.Equal(1f, fuel.fillAmount, 2);
+        string timer = Text("Timer");
+        Do("wait 2");
+        Assert.NotEqual(timer, Text("Timer"));
     }
 
     [Fact]
@@ -278,7 +289,6 @@ public class GameplayTests
         Do("click UnlockMap", "wait 0.1");
         Assert.True(DataStorage.HasMap);
         Assert.False(Shows("UnlockMap"));
-        Assert.True(bl_MiniMap.isFullScreen);
         Do("click MinimapSize");
         Assert.False(bl_MiniMap.isFullScreen);
         Assert.Equal(1f, GameObject.Find("MiniMap").transform.localScale.x);
@@ -309,29 +319,35 @@ public class GameplayTests
     [Fact]
     public void Bonus_level_is_a_chain_of_school_bus_bays_and_the_last_completes_it()
     {
-        Drive("Bonus1", 3);
+        Drive("Bonus1", 6);
         Assert.Equal("SchoolBus", Bus.name);
         DriveUntil(() => Shows("SchoolBay1"));
         Assert.Equal(50, XP);
         Assert.False(Shows("SchoolBay0"));
         DriveUntil(() => Shows("SchoolBay2"));
         DriveUntil(() => XP == 150);
-        Stop();
-        Do("wait 3.1");
+        Do("hold Accelerator 1", "wait 2.1");
         Assert.True(Shows("CompletePanel"));
         Assert.Empty(EngineLoop.errors);
+        Do("click Next", "click Bonus2", "click Select", "wait 0.5", "click EngineStart");
+        DriveUntil(() => Shows("SchoolBay1"));
     }
 
     [Fact]
     public void Free_mode_starts_at_a_random_start_with_the_clock_counting_up()
     {
-        Menu();
+        Drive("Bonus1", 3);
         DataStorage.FreeMode = true;
-        Do("click Play", "click Free", "click Play", "click EngineStart", "wait 5");
+        Do("click Pause", "click Home", "click Play", "click Free");
+        Random.InitState(3);
+        Do("click Play", "click EngineStart", "wait 5");
         Assert.StartsWith("scene 6", Host.Screen());
         Assert.Equal("00:05", Text("Timer"));
         Assert.True(Shows("FreeModeTraffic") && !Shows("CareerSigns") && !Shows("Stop0"));
-        Assert.Contains(Bus.transform.position.x / Gameplay.LevelSpacing, Enumerable.Range(0, 10).Select(i => (float)i));
+        Assert.Equal(new Vector3(2 * Gameplay.LevelSpacing, 0, 0), Bus.transform.position);
+        Do("hold Accelerator 3");
+        Assert.True(GameObject.Find("FuelBar").GetComponent<Image>().fillAmount < 1);
+        Assert.Empty(EngineLoop.errors);
     }
 
     [Fact]

@@ -30,7 +30,7 @@ public class MenuTests
         Menu();
         Do("click Setting", "click UnlockTilt", "wait 0.1", "click UnlockWheel", "wait 0.1");
         Assert.False(Shows("UnlockTilt") || Shows("UnlockWheel"));
-        Do("click 0", "click 1");
+        Do("click 1");
         Assert.Equal(1, DataStorage.SteeringSelection());
         Do("click 2");
         Assert.Equal(2, DataStorage.SteeringSelection());
@@ -163,8 +163,7 @@ public class MenuTests
     public void Upgrades_need_cash_and_reach_the_bus_in_play()
     {
         Menu();
-        DataStorage.VehicleStatus(1, 1);
-        Do("click Play", "click Career", "click Next", "click Upgrade");
+        Do("click Play", "click Career", "click Upgrade");
         Assert.True(Shows("NotEnoughCashPanel"));
         Do("click WatchForCash", "wait 0.1");
         Assert.True(Shows("UpgradePanel"));
@@ -175,6 +174,7 @@ public class MenuTests
         Do("click Play", "click Select", "wait 0.5");
         Assert.Equal(27.8f + 15f, Car.maxSpeedForward, 3);
         Do("click EngineStart", "click UpgradeBus");
+        Assert.Equal(27.8f + 30f, Car.maxSpeedForward, 3);
         Assert.Equal(2, DataStorage.UpgradeVersion);
         Assert.Equal("Upgrade V2", Text("UpgradeBusText"));
     }
