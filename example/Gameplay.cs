@@ -74,11 +74,11 @@ public static class Gameplay
         var vehicleManager = Make.Obj("VehicleManager").AddComponent<VehicleManager>();
         manager.controls = new[]
         {
-            Make.Button("Lights", ui, vehicle.SpotLights).gameObject,
-            Make.Button("Wiper", ui, vehicle.BusWiper).gameObject,
-            Make.Button("Horn", ui, sound.Horn).gameObject,
-            Make.Button("MinimapSize", ui, () => manager.ControlMinimap(!bl_MiniMap.isFullScreen)).gameObject,
-            Make.Button("UpgradeBus", ui, null).gameObject,
+            Make.Button("Lights", ui, vehicle.SpotLights, false).gameObject,
+            Make.Button("Wiper", ui, vehicle.BusWiper, false).gameObject,
+            Make.Button("Horn", ui, sound.Horn, false).gameObject,
+            Make.Button("MinimapSize", ui, () => manager.ControlMinimap(!bl_MiniMap.isFullScreen), false).gameObject,
+            Make.Button("UpgradeBus", ui, null, false).gameObject,
         };
         var upgrade = manager.controls[4];
         upgrade.GetComponent<Button>().onClick.AddListener(() => vehicleManager.Upgrade(upgrade));

@@ -13,6 +13,7 @@ public static class Host
 {
     static readonly string[] sceneNames = { "Splash", "MainMenu", "ModeSelection", "VehicleSelection", "LevelSelection", "Loading", "Gameplay" };
     static List<(FieldInfo field, object value)> firstStatics;
+    static int loads;
 
     /// <summary>Starts the game as a fresh run would: statics as at launch, no saved prefs, scene 0.</summary>
     public static void Start()
@@ -25,6 +26,7 @@ public static class Host
         foreach (var (field, value) in firstStatics) field.SetValue(null, value);
         GameAnalyticsSDK.GameAnalytics.events.Clear();
         EngineLoop.Reset();
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loads++;
         EngineLoop.RegisterScene(0, Scenes.Splash);
         EngineLoop.RegisterScene(1, Scenes.MainMenu);
         EngineLoop.RegisterScene(2, Scenes.ModeSelection);
@@ -91,12 +93,12 @@ public static class Host
         return "unknown command " + words[0];
     }
 
-    /// <summary>Runs the frame that carries out a touch, and one more after each scene it loads.</summary>
+    /// <summary>Runs the frame that carries out a touch, and one more after each scene it loads, the same one included.</summary>
     static string Settle()
     {
-        for (int scene = -1; scene != Application.loadedLevel;)
+        for (int seen = -1; seen != loads;)
         {
-            scene = Application.loadedLevel;
+            seen = loads;
             EngineLoop.Frame();
         }
         return "";

@@ -268,8 +268,8 @@ public static class Scenes
             string name = isBonus ? "Bonus" + (++bonus) : "Level" + (++level);
             var rays = Make.Image("Slot" + (slot + 1), panel.transform).gameObject;
             int number = slot + 1;
-            var button = Make.Button(name, rays.transform, () => { select.OpenLevelImage(number); select.LevelButtonClick(); });
-            var selected = Make.Button("Selected" + number, button.transform, null);
+            var button = Make.Button(name, rays.transform, () => select.OpenLevelImage(number));
+            var selected = Make.Button("Selected" + number, button.transform, () => select.LevelButtonClick());
             Make.Image("Glow", selected.transform);
             Make.Text("LevelText" + number, textBase.transform, isBonus ? "Bonus level " + bonus : "Level " + level);
             if (isBonus) bonuses[bonus - 1] = rays; else levels[level - 1] = rays;

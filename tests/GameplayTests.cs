@@ -312,6 +312,7 @@ public class GameplayTests
         var first = Manager;
         Do("click Pause", "click Restart");
         Assert.NotSame(first, Manager);
+        Assert.False(Shows("VehicleControls"));
         Do("click EngineStart", "click Pause", "click Home");
         Assert.StartsWith("scene 1 MainMenu", Host.Screen());
     }
@@ -319,7 +320,9 @@ public class GameplayTests
     [Fact]
     public void Bonus_level_is_a_chain_of_school_bus_bays_and_the_last_completes_it()
     {
-        Drive("Bonus1", 6);
+        Level("Bonus1", 6);
+        Assert.False(Shows("Lights") || Shows("UpgradeBus"));
+        Do("click EngineStart");
         Assert.Equal("SchoolBus", Bus.name);
         DriveUntil(() => Shows("SchoolBay1"));
         Assert.Equal(50, XP);
@@ -329,7 +332,9 @@ public class GameplayTests
         Do("hold Accelerator 1", "wait 2.1");
         Assert.True(Shows("CompletePanel"));
         Assert.Empty(EngineLoop.errors);
-        Do("click Next", "click Bonus2", "click Select", "wait 0.5", "click EngineStart");
+        Do("click Next", "click Bonus2");
+        Assert.False(Shows("LockedDialog"));
+        Do("click Select", "wait 0.5", "click EngineStart");
         DriveUntil(() => Shows("SchoolBay1"));
     }
 

@@ -189,9 +189,9 @@ public class MenuTests
         Assert.Contains("Level2[next]", screen);
         Assert.Contains("Level3[locked]", screen);
         Assert.Contains("Bonus1[locked]", screen);
-        Do("click Level3");
+        Do("click Level3", "click Selected3");
         Assert.True(Shows("LockedDialog"));
-        Do("click Ok", "click Level2", "click Watch", "wait 0.1");
+        Do("click Ok", "click Level2", "click Selected2", "click Watch", "wait 0.1");
         Assert.Equal(1, DataStorage.Level());
         Assert.Contains("Level2[unlocked]", Host.Screen());
         Do("click Select", "wait 0.1");
