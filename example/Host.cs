@@ -24,7 +24,6 @@ public static class Host
             .Where(f => !f.IsInitOnly && !f.IsLiteral);
         if (firstStatics == null) firstStatics = fields.Select(f => (f, f.GetValue(null))).ToList();
         foreach (var (field, value) in firstStatics) field.SetValue(null, value);
-        GameAnalyticsSDK.GameAnalytics.events.Clear();
         EngineLoop.Reset();
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => loads++;
         EngineLoop.RegisterScene(0, Scenes.Splash);
@@ -47,8 +46,6 @@ public static class Host
         float last = 0;
         bool hasNumber = words.Length > 1 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out last);
         string name = hasNumber && (words[0] == "hold" || words[0] == "slide") ? allButLast : rest;
-        if (name == "" && new[] { "click", "press", "release", "hold", "slide" }.Contains(words[0])) return words[0] + " needs a name";
-        if (!hasNumber && new[] { "hold", "slide", "tilt", "wheel", "wait" }.Contains(words[0])) return words[0] + " needs a number" + (rest == "" ? "" : ": " + rest);
         switch (words[0])
         {
             case "click":

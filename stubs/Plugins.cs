@@ -1,7 +1,6 @@
 // Stand-ins for the game's plug-ins: EVP vehicle physics, ConsoliAds (ads), Sdkbox (billing),
 // GameAnalyticsSDK (analytics), bl_MiniMap (minimap) and the standard assets' AICharacterControl.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -73,7 +72,7 @@ namespace EVP
     /// <summary>Places its camera on the target by mode and settings.</summary>
     public class VehicleCameraController : MonoBehaviour
     {
-        public enum Mode { AttachTo, SmoothFollow, MouseOrbit, Fixed }
+        public enum Mode { SmoothFollow, MouseOrbit, Fixed }
         public class SmoothFollowSettings { public float distance = 10f, height = 5f; }
         public class OrbitSettings { public float minVerticalAngle, minDistance = 5f, maxDistance = 15f; }
         public Mode mode = Mode.SmoothFollow;
@@ -94,12 +93,10 @@ namespace EVP
         }
     }
 
-    /// <summary>Picks the engine clip heard inside or outside the bus.</summary>
+    /// <summary>The engine sound, heard while enabled; no clip plays here, inside the bus or out.</summary>
     public class VehicleAudio : MonoBehaviour
     {
-        public AudioClip exteriorClip, interiorClip;
-        public AudioClip engineClip { get; private set; }
-        public void SetEngineAudioClip(bool interior) { engineClip = interior ? interiorClip : exteriorClip; }
+        public void SetEngineAudioClip(bool interior) { }
     }
 }
 
@@ -110,12 +107,12 @@ public class ConsoliAds : MonoBehaviour
     public static event Action onRewardedVideoAdCompletedEvent;
     public Sdkbox.IAP purchase_handler;
     public string moreFunURL = "", rateUsURL = "";
-    public bool isInitialized, bannerShown;
+    public bool bannerShown;
     public int interstitialsShown;
     bool rewardedShowing;
 
     void Awake() { Instance = this; DontDestroyOnLoad(gameObject); }
-    public void initialize(bool userConsent) { isInitialized = true; }
+    public void initialize(bool userConsent) { }
     public void LoadRewarded(int sceneIndex) { }
     public void ShowRewardedVideo(int sceneIndex) { rewardedShowing = true; Debug.Log("ConsoliAds: rewarded video " + sceneIndex); }
     public void ShowBanner(int sceneIndex) { bannerShown = true; }
@@ -142,14 +139,9 @@ namespace Sdkbox
         public class Callbacks
         {
             public UnityEvent<Product> onSuccess = new UnityEvent<Product>();
-            public UnityEvent<Product, string> onFailure = new UnityEvent<Product, string>();
         }
         public Callbacks callbacks = new Callbacks();
-        public void Purchase(string name)
-        {
-            Console.WriteLine("store: " + name + " not paid");
-            callbacks.onFailure.Invoke(new Product { name = name }, "not paid");
-        }
+        public void Purchase(string name) { Console.WriteLine("store: " + name + " not paid"); }
         public void Restore() { Console.WriteLine("store: nothing to restore"); }
         /// <summary>For tests only: the store answers that the product was paid.</summary>
         public void AnswerPaidForTest(string name) { callbacks.onSuccess.Invoke(new Product { name = name }); }
@@ -158,17 +150,16 @@ namespace Sdkbox
 
 namespace GameAnalyticsSDK
 {
-    public enum GAProgressionStatus { Undefined, Start, Complete, Fail }
+    public enum GAProgressionStatus { Start, Complete, Fail }
 
-    /// <summary>Records and logs each event.</summary>
+    /// <summary>Logs each event.</summary>
     public static class GameAnalytics
     {
-        public static readonly List<string> events = new List<string>();
         public static bool initialized;
         public static void Initialize() { initialized = true; }
         public static void NewDesignEvent(string eventName, float value = 0f) { Record("design " + eventName + " " + value); }
         public static void NewProgressionEvent(GAProgressionStatus status, string p1, string p2) { Record("progression " + status + " " + p1 + p2); }
-        static void Record(string e) { events.Add(e); Debug.Log("GameAnalytics: " + e); }
+        static void Record(string e) { Debug.Log("GameAnalytics: " + e); }
     }
 }
 

@@ -173,17 +173,16 @@ namespace UnityEngine
         public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum WrapMode { Once = 1, Loop = 2 }
+    public enum RenderMode { ScreenSpaceOverlay, WorldSpace }
 
     public class Texture : Object { }
     public class Sprite : Object { }
     public class AudioClip : Object { }
     public class Material : Object
     {
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public Vector2 mainTextureOffset;
-        public void SetTexture(string property, Texture texture) { textures[property] = texture; }
+        public void SetTexture(string property, Texture texture) { }
     }
 
     public class Renderer : Component
@@ -240,7 +239,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
     }
 
     /// <summary>Plain physics: world-space boxes; triggers enter and exit, solids touching a body collide.</summary>
@@ -289,8 +287,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    EngineLoop.SendToAll(a.gameObject, "OnCollisionEnter", new Collision { gameObject = (bodies[b]?.gameObject) ?? b.gameObject, collider = b });
-                    EngineLoop.SendToAll(b.gameObject, "OnCollisionEnter", new Collision { gameObject = bodies[a].gameObject, collider = a });
+                    EngineLoop.SendToAll(a.gameObject, "OnCollisionEnter", new Collision { gameObject = (bodies[b]?.gameObject) ?? b.gameObject });
+                    EngineLoop.SendToAll(b.gameObject, "OnCollisionEnter", new Collision { gameObject = bodies[a].gameObject });
                 }
             }
             foreach (var (a, b) in touching.Where(p => !now.Contains(p) && !now.Contains((p.Item2, p.Item1))).ToList())
@@ -314,7 +312,7 @@ namespace UnityEngine
 namespace UnityEngine.SceneManagement
 {
     public struct Scene { public int buildIndex; }
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
     public static class SceneManager
     {
         public static UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
@@ -331,7 +329,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke() { foreach (var l in listeners.ToList()) EngineLoop.Guard(() => l()); }
     }
 
@@ -339,15 +336,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg) { foreach (var l in listeners.ToList()) EngineLoop.Guard(() => l(arg)); }
-    }
-
-    public class UnityEvent<T0, T1>
-    {
-        readonly List<UnityAction<T0, T1>> listeners = new List<UnityAction<T0, T1>>();
-        public void AddListener(UnityAction<T0, T1> call) { listeners.Add(call); }
-        public void Invoke(T0 arg0, T1 arg1) { foreach (var l in listeners.ToList()) EngineLoop.Guard(() => l(arg0, arg1)); }
     }
 }
 
