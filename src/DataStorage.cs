@@ -30,10 +30,13 @@ public class DataStorage : MonoBehaviour {
         instance = this;
         DontDestroyOnLoad(this.gameObject);
 
-        // These run once per app start, so sound and music go back to 0.5, steering to buttons,
-        // and bus 0 is marked unlocked, overwriting stored values.
-        SoundVolume(0.5f);
-        MusicVolume(0.5f);
+        // These run once per app start: sound and music get 0.5 only while nothing is stored, and
+        // steering goes back to buttons, since a video unlocks tilt and wheel for one session only.
+        // Bus 0 is marked unlocked.
+        if (!PlayerPrefs.HasKey("Sound"))
+            SoundVolume(0.5f);
+        if (!PlayerPrefs.HasKey("Music"))
+            MusicVolume(0.5f);
         VehicleStatus(0, 1);
         SteeringSelection(0);
     }

@@ -233,7 +233,7 @@ public class LevelSelection : MonoBehaviour
         {
             allLevels[current_index].GetComponent<Button>().interactable = false;
         }
-        else if (currentLevel <= level_range)
+        else if (!isBonusLevel && currentLevel <= level_range)
             allLevels[current_index].GetComponent<Button>().interactable = false;
 
         // Only one fade-in runs at a time; CloseLevel fades are tracked separately.
@@ -330,9 +330,9 @@ public class LevelSelection : MonoBehaviour
         allLevels[levelIndex].SetActive(false);
 
         levelButtonClicked = false;
-        // Fading stops at an alpha of 0.2, or early when another slot is chosen, and then snaps to
-        // fully transparent.
-        while (GetAlpha(allLevels[levelIndex]) > minAlpha + 0.2f && !levelButtonClicked)
+        // Fading stops at an alpha of 0.2, or early when another slot is chosen or this slot is
+        // opened again, and then snaps to fully transparent.
+        while (GetAlpha(allLevels[levelIndex]) > minAlpha + 0.2f && !levelButtonClicked && levelIndex != current_index)
         {
             float _aplha = GetAlpha(allLevels[levelIndex]);
             _aplha = Mathf.Lerp(_aplha, minAlpha, (Time.deltaTime * speed));

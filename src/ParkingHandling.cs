@@ -64,7 +64,7 @@ public class ParkingHandling : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        if (other.name == this.name)
+        if (other.name == this.name && count != 0)
         {
             count--;
         }

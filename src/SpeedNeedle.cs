@@ -26,7 +26,7 @@ public class SpeedNeedle : MonoBehaviour
             value = -value;
         }
         temp = 110 - (value * 5);
-        if (temp < -111 && temp < 0)
+        if (temp < -110 && temp < 0)
         {
             temp = -110;
         }

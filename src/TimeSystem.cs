@@ -99,7 +99,7 @@ public class TimeSystem : MonoBehaviour
 
     public float GameOverTime()
     {
-        if (DataStorage.current_mode == 0 && DataStorage.bonus_level == -1)
+        if (DataStorage.current_mode == 0 && DataStorage.bonus_level == -1 && !DataStorage.RemoveTimer)
         {
             return total_time - time;
         }

@@ -308,6 +308,7 @@ public class VehicleControl : MonoBehaviour
                 if (gearSwitchingRoutine != null)
                     StopCoroutine(gearSwitchingRoutine);
                 ShowReverseEffects(false);
+                ShowBrakeEffects(false);
 
             }
         }
@@ -351,7 +352,10 @@ public class VehicleControl : MonoBehaviour
             {
 
                 brakelight.material = brakelight_material[1];
-                // The routine pulls the camera closer; it is stopped again when braking ends.
+                // The routine pulls the camera closer; it is stopped again when braking ends, and
+                // an earlier one is stopped before it starts.
+                if (cameraEffectsRoutine != null)
+                    StopCoroutine(cameraEffectsRoutine);
                 cameraEffectsRoutine = StartCoroutine(CameraClose());
 
             }

@@ -156,6 +156,7 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetFloat(string key, float value) { values[key] = value; }
+        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteAll() { values.Clear(); }
         /// <summary>Every saved key and value, for the host's print.</summary>
         public static IEnumerable<KeyValuePair<string, object>> All { get { return values; } }

@@ -51,7 +51,9 @@ public class GameplayTests
         float far = Manager.GetComponent<CameraControl>().camera_view.smoothFollowSettings.distance;
         Do("wait 0.3");
         Assert.True(Manager.GetComponent<CameraControl>().camera_view.smoothFollowSettings.distance < far);
-        Do("wait 4");
+        Do("release Brake");
+        Assert.False(Shows("BrakeLightGlow"));
+        Do("press Brake", "wait 4");
         Assert.True(Car.speed < -1);
         Assert.True(Shows("ReverseLightGlow") && !Shows("BrakeLightGlow"));
         Do("release Brake", "press Handbrake", "wait 0.5");
@@ -243,6 +245,12 @@ public class GameplayTests
         Assert.StartsWith("01:5", Text("Timer"));
         Do("wait 121", "click CancelVideo");
         Assert.True(Shows("FailPanel"));
+        DataStorage.RemoveTimer = true;
+        Do("click Restart", "click EngineStart", "wait 61");
+        JumpToStop(1);
+        ServeStop();
+        Do("wait 3");
+        Assert.StartsWith("01:", Text("CompleteTime"));
     }
 
     [Fact]

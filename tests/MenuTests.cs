@@ -25,6 +25,18 @@ public class MenuTests
     }
 
     [Fact]
+    public void Volumes_saved_in_an_earlier_run_stay_at_the_next_start()
+    {
+        Host.Start();
+        DataStorage.MusicVolume(0.2f);
+        DataStorage.SoundVolume(0f);
+        EngineLoop.Run(8);
+        Assert.Equal(0.2f, DataStorage.MusicVolume());
+        Assert.Equal(0f, DataStorage.SoundVolume());
+        Assert.Equal(0.2f, MenuMusic.volume);
+    }
+
+    [Fact]
     public void A_video_unlocks_tilt_and_wheel_steering()
     {
         Menu();
@@ -198,5 +210,14 @@ public class MenuTests
         Assert.StartsWith("scene 6", Host.Screen());
         Assert.Equal(1, DataStorage.current_level);
         Assert.True(Shows("Level1"));
+    }
+
+    [Fact]
+    public void A_bonus_slot_cannot_be_played_one_level_before_it_unlocks()
+    {
+        Menu();
+        DataStorage.Level(2);
+        Do("click Play", "click Career", "click Play", "click Bonus1");
+        Assert.Equal("button is off: Select", Host.Do("click Select"));
     }
 }
