@@ -245,7 +245,7 @@ public class GameManager : MonoBehaviour
         vehicle_controller.DrivingInputChoice(input_choice);
         // An input_choice of 1 means automatic driving. Child 6 of vehicle_controls is shown for
         // auto, child 8 for manual, and child 7 is always hidden.
-        bool autoDrive = input_choice == 1 ? true : false;
+        bool autoDrive = input_choice == 1;
         vehicle_controls.transform.GetChild(6).gameObject.SetActive(autoDrive);
         vehicle_controls.transform.GetChild(7).gameObject.SetActive(false);
         vehicle_controls.transform.GetChild(8).gameObject.SetActive(!autoDrive);

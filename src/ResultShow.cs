@@ -63,10 +63,8 @@ public class ResultShow : MonoBehaviour
 
         Debug.Log("used_time.GameOverTime():" + used_time.GameOverTime());
         // GameOverTime is split into minutes and seconds, e.g. 135 s gives 2:15.
-        float j = (used_time.GameOverTime() / 60);
-        m = (int)j;
-        float k = (used_time.GameOverTime() % 60);
-        s = (int)k;
+        m = (int)(used_time.GameOverTime() / 60);
+        s = (int)(used_time.GameOverTime() % 60);
         dist_m = (int)distance_km.total_travelled_distance;
         // The travelled distance is shown tripled.
         dist_m = dist_m * 3;

@@ -196,7 +196,6 @@ public class SoundManager : MonoBehaviour
     {
         if (value == true)
         {
-            float temp = DataStorage.SoundVolume() / 4;
             if (DataStorage.SoundVolume() < 0.2f)
             {
                 vehicle_audio.SetActive(false);

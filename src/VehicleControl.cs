@@ -30,7 +30,6 @@ public class VehicleControl : MonoBehaviour
     int driving_choice;
     bool is_game_over;
     bool spot_light;
-    float temp;
     int gear_value;
     bool seat_belt;
     int bus_wiper = -1;
@@ -158,8 +157,7 @@ public class VehicleControl : MonoBehaviour
             // leave steering unchanged.
             if (input_choice == 0)
             {
-                temp = steer_value;
-                vc.target.steerInput = temp;
+                vc.target.steerInput = steer_value;
             }
             else if (input_choice == 2)
             {
@@ -167,8 +165,7 @@ public class VehicleControl : MonoBehaviour
             }
             else if (input_choice == 1)
             {
-                temp = Input.acceleration.x;
-                vc.target.steerInput = temp;
+                vc.target.steerInput = Input.acceleration.x;
             }
 
             speed_text.text = string.Empty + getVehicleSpeed();
@@ -195,13 +192,11 @@ public class VehicleControl : MonoBehaviour
         if (speed_value < 0)
             speed_value = -speed_value;
 
-        // Doubles the speed: Lerp halfway between s and 6s gives 3.5s, so a target speed of 10
+        // Scales the speed: Lerp halfway between s and 6s gives 3.5s, so a target speed of 10
         // reads as 35 before truncation to int.
         speed_value = Mathf.Lerp(speed_value, speed_value * 6, 0.5f);
 
-        int speed = (int)speed_value;
-
-        return speed;
+        return (int)speed_value;
 
     }
 
@@ -405,7 +400,7 @@ public class VehicleControl : MonoBehaviour
 
         // Only 1 counts as pressed; any other value releases the handbrake flag while still being
         // passed to the vehicle.
-        isBrakePressed = value == 1 ? true : false;
+        isBrakePressed = value == 1;
 
         vc.target.handbrakeInput = value;
         if (brakelight)
