@@ -84,9 +84,9 @@ public class DataStorage : MonoBehaviour {
         return PlayerPrefs.GetInt("Level");
     }
 
-    public static void SoundVolume(float temp)
+    public static void SoundVolume(float volume)
     {
-        PlayerPrefs.SetFloat("Sound", temp);
+        PlayerPrefs.SetFloat("Sound", volume);
     }
 
     public static float SoundVolume()
@@ -94,9 +94,9 @@ public class DataStorage : MonoBehaviour {
         return PlayerPrefs.GetFloat("Sound");
     }
 
-    public static void MusicVolume(float temp)
+    public static void MusicVolume(float volume)
     {
-        PlayerPrefs.SetFloat("Music", temp);
+        PlayerPrefs.SetFloat("Music", volume);
     }
 
     public static float MusicVolume()

@@ -315,9 +315,9 @@ public class LevelSelection : MonoBehaviour
         Debug.Log(levelIndex);
         while (GetAlpha(allLevels[levelIndex]) < maxAlpha)
         {
-            float _aplha = GetAlpha(allLevels[levelIndex]);
-            _aplha = Mathf.Lerp(_aplha, maxAlpha, (Time.deltaTime * speed));
-            SetAlphaForAll(levelIndex, _aplha);
+            float _alpha = GetAlpha(allLevels[levelIndex]);
+            _alpha = Mathf.Lerp(_alpha, maxAlpha, (Time.deltaTime * speed));
+            SetAlphaForAll(levelIndex, _alpha);
             yield return 0;
         }
 
@@ -334,9 +334,9 @@ public class LevelSelection : MonoBehaviour
         // opened again, and then snaps to fully transparent.
         while (GetAlpha(allLevels[levelIndex]) > minAlpha + 0.2f && !levelButtonClicked && levelIndex != current_index)
         {
-            float _aplha = GetAlpha(allLevels[levelIndex]);
-            _aplha = Mathf.Lerp(_aplha, minAlpha, (Time.deltaTime * speed));
-            SetAlphaForAll(levelIndex, _aplha);
+            float _alpha = GetAlpha(allLevels[levelIndex]);
+            _alpha = Mathf.Lerp(_alpha, minAlpha, (Time.deltaTime * speed));
+            SetAlphaForAll(levelIndex, _alpha);
             yield return 0;
         }
 

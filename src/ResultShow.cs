@@ -77,7 +77,7 @@ public class ResultShow : MonoBehaviour
         // Each tick halves the remaining gap, so the values ease in; floats only reach their
         // targets exactly once the gap rounds away.
         mint = Mathf.Lerp(mint, m, 0.5f);
-        int a = (int)mint;
+        int min = (int)mint;
         secd = Mathf.Lerp(secd, s, 0.5f);
         int sec = (int)secd;
         // Sign guard on the displayed seconds.
@@ -85,7 +85,7 @@ public class ResultShow : MonoBehaviour
         {
             sec = -1 * sec;
         }
-        timeFormat = string.Format("{0:00}:{1:00}", a, sec);
+        timeFormat = string.Format("{0:00}:{1:00}", min, sec);
         time[index].text = "" + timeFormat;
 
         dist = Mathf.Lerp(dist, dist_m, 0.5f);

@@ -8,7 +8,7 @@ public class SpeedNeedle : MonoBehaviour
 {
     EVP.VehicleController vehicle_controller;
     public UnityEngine.UI.Image speed_bar;
-    float temp, value, bar_value;
+    float angle, value, bar_value;
 
     // Use this for initialization
     void Start()
@@ -25,16 +25,16 @@ public class SpeedNeedle : MonoBehaviour
         {
             value = -value;
         }
-        temp = 110 - (value * 5);
-        if (temp < -110 && temp < 0)
+        angle = 110 - (value * 5);
+        if (angle < -110)
         {
-            temp = -110;
+            angle = -110;
         }
-        if (temp > 110)
+        if (angle > 110)
         {
-            temp = 110;
+            angle = 110;
         }
 
-        transform.rotation = Quaternion.Euler(new Vector3(0, 0, temp));
+        transform.rotation = Quaternion.Euler(new Vector3(0, 0, angle));
     }
 }
