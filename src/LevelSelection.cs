@@ -201,7 +201,6 @@ public class LevelSelection : MonoBehaviour
     public Transform textBase;
     private float minAlpha = 0;
 
-    #region Instructions #1: (Selecting a Level)
     private bool levelButtonClicked = false;
     void UpdateLevel(int value)
     {
@@ -245,9 +244,7 @@ public class LevelSelection : MonoBehaviour
 
         select_btn.interactable = !(allLevels[current_index].GetComponent<Button>().interactable);
     }
-    #endregion
 
-    #region Instructions #3: (Custom Routine/Coroutine for Lerping)  
     Coroutine openLevelRoutine, closeLevelRoutine;
 
     /// <summary>Fetches the rays Image component of the level gameobject at the specified index/param 'level'.
@@ -258,8 +255,6 @@ public class LevelSelection : MonoBehaviour
     {
         return allLevels[_lNo].transform.parent.parent.GetComponent<Image>();
     }
-
-    #endregion
 
     private void SetAlpha(Image _image, float _alpha)
     {
@@ -277,8 +272,7 @@ public class LevelSelection : MonoBehaviour
         Image tmpImage = _imageTransform.GetComponent<Image>();
         tmpImage.color = new Color(tmpImage.color.r, tmpImage.color.g, tmpImage.color.b, _alpha);
     }
-    #region Instructions #6: (Setting and Getting alpha colors)      
-    #region GetaAlpha      
+    #region GetAlpha
     private float GetAlpha(Image _image)
     {
         return _image.color.a;
@@ -342,8 +336,6 @@ public class LevelSelection : MonoBehaviour
 
         SetAlphaForAll(levelIndex, minAlpha);
     }
-    #endregion
-
     #endregion
 
     public void WatchVideo()
